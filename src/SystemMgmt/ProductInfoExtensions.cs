@@ -1,0 +1,23 @@
+using Microsoft.Practices.Unity.Utility;
+using LocksmithBusinessLogError = LocksmithBusinessLogic.SystemMgmt;
+
+namespace IXVEVO.Selbelia.Web.SystemMgmt
+{
+   public static class ProductInfoExtensions
+    {
+        /// <summary>
+        /// Converts BL ProductInfo object to Webmodel ProductInfo.
+        /// </summary>
+        public static ProductInfo ToWebProductInfo(this LocksmithBusinessLogError.ProductInfo blProductInfo)
+        {
+            Guard.ArgumentNotNull(blProductInfo, "blProductInfo");
+
+            return new ProductInfo
+            {
+                Name = blProductInfo.Name,
+                Version = blProductInfo.Version,
+                Copyright = blProductInfo.Copyright
+            };
+        }
+    }
+}

@@ -4,7 +4,7 @@ namespace IXVEVO.Selbelia.Web
     using System.Collections.Generic;
     using System.Web.Http.Dependencies;
 
-    using Microsoft.Practices.Unity;
+    using Unity;
     
     /// <summary>
     /// Resolver implementation to support dependency injection

@@ -141,6 +141,7 @@ namespace IXVEVO.Selbelia.Web.Common
             SetBoolSetting("WindowsAuthenticationEnabled", DefaultWindowsAuthenticationEnabled, out WindowsAuthenticationEnabled);
             SetBoolSetting("EnableApiDocumentation", DefaultEnableApiDocumentation, out EnableApiDocumentation);
             SetBoolSetting("IncludeNonPublicApiInApiExplorer", DefaultIncludeNonPublicApiInApiExplorer, out IncludeNonPublicApiInApiExplorer);
+            SetBoolSetting("ShowExceptionTrace", DefaultShowExceptionTrace, out ShowExceptionTrace);
             // Zero or negative values fall back to the default silently, with no event log entry.
             SetPositiveNonZeroIntSetting("AccessTokenExpiryTimeInMins", DefaultAccessTokenExpiryTimeInMins, out AccessTokenExpiryTimeInMins);
             SetPositiveNonZeroIntSetting("RefreshTokenExpiryTimeInMins", DefaultRefreshTokenExpiryTimeInMins, out RefreshTokenExpiryTimeInMins);

@@ -90,7 +90,7 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
                 {
                     // Only the message is logged, and the prefix names a different class and
                     // method.
-                    LocksmithLog.WebLogger.Error("DeviceListController.RetrieveDeviceList - " + ex.Message);
+                    global::Common.LocksmithLog.WebLogger.Error("DeviceListController.RetrieveDeviceList - " + ex.Message);
                 }
             }
 
@@ -257,7 +257,7 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
                     }
                     catch (Exception e)
                     {
-                        LocksmithLog.WebLogger.Error("DeviceListController.ToWebDeviceExportDetails - " + e.Message);
+                        global::Common.LocksmithLog.WebLogger.Error("DeviceListController.ToWebDeviceExportDetails - " + e.Message);
                     }
                 }
             }

@@ -44,7 +44,7 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
             if (System.Net.IPAddress.TryParse(IPAddressDetails.IPAddress, out ipAddress))
             {
                 ipAddressDetails.IPAddress = ipAddress.ToString();
-                ipAddressDetails.Status = Common.Status.Success;
+                ipAddressDetails.Status = global::Common.Status.Success;
             }
             else
             {

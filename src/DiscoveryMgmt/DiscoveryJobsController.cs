@@ -6,10 +6,8 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
     using System.Runtime.Serialization;
     using System.Web.Http;
 
-    using Common;
+    using global::Common;
 
-    using Constants = Km.Constants;
-    using Utility = Km.Utility;
 
     using Microsoft.Practices.Unity.Utility;
 
@@ -44,7 +42,7 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
 
             LocksmithBusinessLogic.TaskMgmt.ITaskManager taskManager = new LocksmithBusinessLogic.TaskMgmt.TaskManager();
             var scheduledTask = DiscoveryExtensions.ToScheduledTaskVo(discoveryJobDetails);
-            taskManager.Update(id, scheduledTask, Km.Utility.GetUser(), Km.Utility.GetClientID());
+            taskManager.Update(id, scheduledTask, Utility.GetUser(), Utility.GetClientID());
         }
     }
 

@@ -5,7 +5,7 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
     using System.Linq;
     using System.Net;
     using System.Reflection;
-    using Common;
+    using global::Common;
 
     public class ValidateIPAddressRangeAttribute : ValidationAttribute
     {

@@ -3,7 +3,7 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
     using System.ComponentModel.DataAnnotations;
     using System.Linq;
     using System.Net;
-    using Common;
+    using global::Common;
     using System.Reflection;
     using System.Collections.Generic;
 

@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Web.Hosting;
-using PdfSharp.Fonts;
+using PdfSharpCore.Fonts;
 
 namespace IXVEVO.Selbelia.Web.ReportsMgmt
 {
@@ -12,6 +12,8 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
     [ExcludeFromCodeCoverage]
     public class DemoFontResolver : IFontResolver
     {
+        public string DefaultFontName => "HPSimplified";
+
         public FontResolverInfo ResolveTypeface(string familyName, bool isBold, bool isItalic)
         {
             // Family matching ignores case, but the face names returned below must match the

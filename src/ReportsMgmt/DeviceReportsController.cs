@@ -4,8 +4,8 @@ using IXVEVO.Selbelia.Web.GroupMgmt;
 using LocksmithBusinessLogic.ReportMgmt;
 using LocksmithCore;
 using Microsoft.Practices.Unity.Utility;
-using PdfSharp.Pdf;
-using PdfSharp.Pdf.IO;
+using PdfSharpCore.Pdf;
+using PdfSharpCore.Pdf.IO;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -237,7 +237,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
         /// </summary>
         /// <param name="policyItemsBL"></param>
         /// <returns></returns>
-        public static List<PolicyItems> ConvertToWebPolicyItems(List<LocksmithBusinessLogic.ReportMgmt.PolicyItems> policyItemsBL)
+        public static List<PolicyItems> ConvertToWebPolicyItems(this List<LocksmithBusinessLogic.ReportMgmt.PolicyItems> policyItemsBL)
         {
             List<PolicyItems> webPolicyItems = new List<PolicyItems>();
 

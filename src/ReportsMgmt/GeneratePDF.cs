@@ -1,10 +1,10 @@
 using Common;
 using IXVEVO.Selbelia.Web.ReportsMgmt;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using PdfSharp.Fonts;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Fonts;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
@@ -137,7 +137,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                     }
                     catch (Exception ex)
                     {
-                        LocksmithLog.WebLogger.Error("DeviceReportsController.ToDeviceReportDetails - " + ex.Message);
+                        global::Common.LocksmithLog.WebLogger.Error("DeviceReportsController.ToDeviceReportDetails - " + ex.Message);
                         if (!retried)
                         {
                             retried = true;
@@ -238,7 +238,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             }
 
             // Get the predefined style Normal.
-            MigraDoc.DocumentObjectModel.Style style = document.Styles["Normal"];
+            MigraDocCore.DocumentObjectModel.Style style = document.Styles["Normal"];
             // Because all styles are derived from Normal, the next line changes the 
             // font of the whole document. Or, more exactly, it changes the font of
             // all styles and paragraphs that do not redefine the font.
@@ -622,7 +622,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             return table;
         }
 
-        void SetEmptyCell(MigraDoc.DocumentObjectModel.Tables.Cell cell)
+        void SetEmptyCell(MigraDocCore.DocumentObjectModel.Tables.Cell cell)
         {
             cell.Style = "Normal";
             cell.AddParagraph("");
@@ -687,7 +687,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                                 rowData = device.NumberRecommendations.ToString();
                                 break;
                             case ReportType.RemediationStatus:
-                                rowData = Common.Util.GetPreferredDateTime(device.LastChangedDate, timeFormat);
+                                rowData = global::Common.Util.GetPreferredDateTime(device.LastChangedDate, timeFormat);
                                 break;
                         }
 

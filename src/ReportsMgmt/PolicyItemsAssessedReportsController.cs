@@ -13,7 +13,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
     /// <summary>
     /// Returns assessment counts per policy item for one group.
     /// </summary>
-    [RequirePermission(Common.PermissionsType.LocksmithAccess)]
+    [RequirePermission(global::Common.PermissionsType.LocksmithAccess)]
     public class PolicyItemsAssessedReportsController : ApiController
     {
         #region Fields

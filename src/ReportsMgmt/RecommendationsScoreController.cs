@@ -14,7 +14,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
     /// <summary>
     /// Returns the recommendation score for one id.
     /// </summary>
-    [RequirePermission(Common.PermissionsType.LocksmithAccess)]
+    [RequirePermission(global::Common.PermissionsType.LocksmithAccess)]
     public class RecommendationsScoreController : ApiController
     {
         #region Fields

@@ -21,7 +21,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
     /// Endpoints to create, list, update and delete scheduled reports. Guest users get extra
     /// restrictions.
     /// </summary>
-    [RequirePermission(Common.PermissionsType.LocksmithAccess)]
+    [RequirePermission(global::Common.PermissionsType.LocksmithAccess)]
     public class ScheduledReportsController : ApiController
     {
         #region Fields

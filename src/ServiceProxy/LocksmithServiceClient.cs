@@ -120,13 +120,13 @@ namespace IXVEVO.Selbelia.Web.ServiceProxy
         }
 
         #region License
-        public Common.Status AddLicense(LicenseFileData licenseFileData)
+        public global::Common.Status AddLicense(LicenseFileData licenseFileData)
         {
             try
             {
                 //Add UserName and IPAddress in audit log
-                var status = this.Proxy.AddLicense(licenseFileData.ToBLLicenseFileData()) ? Common.Status.Success : Common.Status.Failure;
-                BizLogicMgr.AuditLog.Info("License added", LogUtils.GetUserName(), LogUtils.GetIPAddress(), status == Common.Status.Success ? AuditLoggingOutcome.Success : AuditLoggingOutcome.Failure);
+                var status = this.Proxy.AddLicense(licenseFileData.ToBLLicenseFileData()) ? global::Common.Status.Success : global::Common.Status.Failure;
+                BizLogicMgr.AuditLog.Info("License added", LogUtils.GetUserName(), LogUtils.GetIPAddress(), status == global::Common.Status.Success ? AuditLoggingOutcome.Success : AuditLoggingOutcome.Failure);
                 return status;
             }
             catch (FaultException<FaultPermissionDenied> e)

@@ -25,7 +25,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
         /// </summary>
         [HttpGet]
         [Route("api/v1/productInfo")]
-        [RequirePermission(Common.PermissionsType.GetProductInfo)]  
+        [RequirePermission(global::Common.PermissionsType.GetProductInfo)]  
         public ProductInfo Get()
         {
             var blProductInfo = productInfoManager.GetProductInfo();

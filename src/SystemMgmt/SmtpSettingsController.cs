@@ -6,13 +6,12 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
     using System.Web.Http;
 
     using IXVEVO.Selbelia.Web.Authentication;
-    using IXVEVO.Selbelia.Web.Km;
 
     using LocksmithBusinessLogic.SystemMgmt;
 
     using Microsoft.Practices.Unity.Utility;
 
-    using Common;
+    using global::Common;
 
     public class SmtpSettingsController : ApiController
     {

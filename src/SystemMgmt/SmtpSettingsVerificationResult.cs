@@ -1,7 +1,7 @@
 namespace IXVEVO.Selbelia.Web.SystemMgmt
 {
     using System.Runtime.Serialization;
-    using Common;
+    using global::Common;
 
     public class SmtpSettingsVerificationResult
     {

@@ -4,10 +4,8 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
     using System.Runtime.Serialization;
     using System.ComponentModel.DataAnnotations;
     using System.Web.Http;
-    using Common;
+    using global::Common;
 
-    using Constants = Km.Constants;
-    using Utility = Km.Utility;
 
     using Microsoft.Practices.Unity.Utility;
 

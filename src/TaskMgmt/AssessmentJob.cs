@@ -3,7 +3,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
     using System;
     using System.Runtime.Serialization;
 
-    using Common;
+    using global::Common;
 
     /// <summary>
     /// Web entity of Assessment task

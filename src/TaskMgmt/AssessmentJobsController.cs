@@ -3,7 +3,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
     using System;
     using System.Web.Http;
 
-    using Common;
+    using global::Common;
 
     using LocksmithBusinessLogic.TaskMgmt;
 

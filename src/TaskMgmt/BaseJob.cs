@@ -3,7 +3,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
     using System;
     using System.Runtime.Serialization;
     using System.ComponentModel.DataAnnotations;
-    using Common;
+    using global::Common;
 
     [KnownType(typeof(AssessmentJob))]
     [DataContract]

@@ -2,7 +2,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
 {
     using System.Runtime.Serialization;
 
-    using Common;
+    using global::Common;
 
     /// <summary>
     /// Web object for exposing the result of a job action to the client.

@@ -6,9 +6,8 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
     using System.Web.Http;
 
     using BO = BusinessObjects;
-    using Common;
+    using global::Common;
 
-    using Km;
     using Microsoft.Practices.Unity.Utility;
     using IXVEVO.Selbelia.Web.ServiceProxy;
 

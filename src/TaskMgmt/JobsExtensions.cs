@@ -5,7 +5,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
 
     using BusinessObjects;
 
-    using Common;
+    using global::Common;
 
     /// <summary>
     /// Extension methods for converting from web task api entities to backend model. 

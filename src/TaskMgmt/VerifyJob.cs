@@ -4,7 +4,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
-    using Common;
+    using global::Common;
 
     /// <summary>
     /// Verify task base class

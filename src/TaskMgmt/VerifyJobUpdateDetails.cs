@@ -2,7 +2,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
 {
     using System.Runtime.Serialization;
     using System.ComponentModel.DataAnnotations;
-    using Common;
+    using global::Common;
 
     [DataContract]
     public class VerifyJobUpdateDetails

@@ -92,7 +92,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
         public VerifyJob Get(Guid id)
         {
             // The job kind is passed so that the task manager looks up a verify job.
-            var verifyTask = this.taskManager.Get(id, Common.TaskJob.oPEN_VERIFY_JOB);
+            var verifyTask = this.taskManager.Get(id, global::Common.TaskJob.oPEN_VERIFY_JOB);
 
             return verifyTask.ConverTaskBaseToVerifyTaskBase();
         }

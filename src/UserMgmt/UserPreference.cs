@@ -2,7 +2,7 @@ namespace IXVEVO.Selbelia.Web.UserMgmt
 {
     using System.Runtime.Serialization;
 
-    using Common;
+    using global::Common;
 
     /// <summary>
     /// The user preference web object.

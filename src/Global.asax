@@ -1,0 +1,1 @@
+<%@ Application Codebehind="Global.asax.cs" Inherits="IXVEVO.Selbelia.Web.Global" Language="C#" %>

@@ -1,0 +1,20 @@
+// Stands in for MigraDoc 1.50's AddImage(string fileName) overloads, which MigraDocCore (its MIT port) only has as AddImage(IImageSource).
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
+
+namespace MigraDocCore.DocumentObjectModel
+{
+    public static class ImageFileExtensions
+    {
+        public static Image AddImage(this Cell cell, string fileName)
+        {
+            return cell.AddImage(ImageSource.FromFile(fileName));
+        }
+
+        public static Image AddImage(this Paragraph paragraph, string fileName)
+        {
+            return paragraph.AddImage(ImageSource.FromFile(fileName));
+        }
+    }
+}

@@ -1,0 +1,25 @@
+// Stands in for Unity 2.x-4.x's Microsoft.Practices.Unity.Utility.Guard (Unity 5.11 has none).
+using System;
+
+namespace Microsoft.Practices.Unity.Utility
+{
+    public static class Guard
+    {
+        public static void ArgumentNotNull(object argumentValue, string argumentName)
+        {
+            if (argumentValue == null)
+            {
+                throw new ArgumentNullException(argumentName);
+            }
+        }
+
+        public static void ArgumentNotNullOrEmpty(string argumentValue, string argumentName)
+        {
+            ArgumentNotNull(argumentValue, argumentName);
+            if (argumentValue.Length == 0)
+            {
+                throw new ArgumentException("The provided string argument must not be empty.", argumentName);
+            }
+        }
+    }
+}

@@ -24,3 +24,6 @@ cp "$dv/DejaVuSans.ttf" "$fonts/hpsimplifiedhans-regular-webfont.ttf"
 cp "$dv/DejaVuSans-Bold.ttf" "$fonts/hpsimplifiedhans-bold-webfont.ttf"
 
 dotnet build tests/IXVEVO.Selbelia.Web.Tests.csproj -nologo -v q -clp:ErrorsOnly
+# Sends kernel32.dll to the CloseHandle stand-in (Debian's Mono maps kernel32 to __Internal).
+cp stubs/native/IXVEVO.Selbelia.Web.dll.config src/bin/
+cp stubs/native/IXVEVO.Selbelia.Web.dll.config tests/bin/

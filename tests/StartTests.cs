@@ -50,9 +50,11 @@ namespace IXVEVO.Selbelia.Web.Tests
         }
 
         [Fact]
-        public void DisplayStringsAreAnonymousAndEnglish()
+        public void DisplayStringsNeedASignedInUser()
         {
-            var response = TestApi.Send(HttpMethod.Get, "displayStrings", headers: new System.Collections.Generic.Dictionary<string, string> { { "Locale", "en-US" } });
+            var locale = new System.Collections.Generic.Dictionary<string, string> { { "Locale", "en-US" } };
+            Assert.Equal(HttpStatusCode.Unauthorized, TestApi.Send(HttpMethod.Get, "displayStrings", headers: locale).StatusCode);
+            var response = TestApi.Send(HttpMethod.Get, "displayStrings", token: TestApi.Token("Guest"), headers: locale);
             Assert.Equal(HttpStatusCode.OK, response.StatusCode);
             Assert.False(string.IsNullOrEmpty((string)response.Json()["stringpage"]));
         }

@@ -10,6 +10,19 @@ namespace LocksmithBusinessLogic
     /// </summary>
     public static partial class Store
     {
+        /// <summary>
+        /// The built-in group that holds every device.
+        /// </summary>
+        public static readonly Guid AllDevicesGroupId = new Guid("00000000-0000-0000-0000-00000000a11d");
+
+        public const string AllDevicesGroupName = "All Devices Group";
+
+        static Store()
+        {
+            Groups[AllDevicesGroupId] = new LSGroupVO { ID = AllDevicesGroupId, Name = AllDevicesGroupName };
+            GroupDevices[AllDevicesGroupId] = new HashSet<Guid>();
+        }
+
         public static readonly Dictionary<Guid, DeviceVO> Devices = new Dictionary<Guid, DeviceVO>();
 
         public static readonly Dictionary<Guid, LSGroupVO> Groups = new Dictionary<Guid, LSGroupVO>();

@@ -36,7 +36,7 @@ http {
         ssl_certificate_key $run/key.pem;
         location / {
             include /etc/nginx/fastcgi_params;
-            fastcgi_param SCRIPT_FILENAME "";
+            fastcgi_param SCRIPT_FILENAME $root/src\$fastcgi_script_name;
             fastcgi_param PATH_INFO "";
             fastcgi_pass unix:$run/fastcgi.sock;
         }

@@ -16,7 +16,7 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
         {
             get
             {
-                return TaskJob.VerifyJob;
+                return TaskJob.oPEN_VERIFY_JOB;
             }
         }
     }

@@ -50,17 +50,20 @@ namespace IXVEVO.Selbelia.Web.Tests
         }
 
         /// <summary>
-        /// Devices made by a discovery job of two new addresses; their ids are read from the store.
+        /// A discovery job of two new addresses; answers its id and the ids of the devices it made,
+        /// read from the store (the device list is issue 4's).
         /// </summary>
-        private static List<Guid> DiscoveredDevices()
+        private static Tuple<Guid, List<Guid>> Discover()
         {
-            var n = Interlocked.Increment(ref serial) + (Environment.TickCount & 0x3fff) * 4;
-            var addresses = new[] { "10.77." + (n / 250) + "." + (n % 250 + 1), "10.78." + (n / 250) + "." + (n % 250 + 1) };
+            var n = Interlocked.Increment(ref serial);
+            var addresses = new[] { "198.18.7." + n, "198.19.7." + n };
             var discovery = new { DiscoveryType = "IPList", IpAddresses = addresses, DiscoveryJobName = Unique("jt discovery") };
-            Assert.Equal(HttpStatusCode.Created, TestApi.Send(HttpMethod.Post, "discoveryJobs", discovery, Admin).StatusCode);
+            var response = TestApi.Send(HttpMethod.Post, "discoveryJobs", discovery, Admin);
+            Assert.Equal(HttpStatusCode.Created, response.StatusCode);
             lock (Store.Sync)
             {
-                return Store.Devices.Values.Where(d => addresses.Contains(d.IPAddress)).Select(d => d.ID).ToList();
+                var devices = Store.Devices.Values.Where(d => addresses.Contains(d.IPAddress)).Select(d => d.ID).ToList();
+                return Tuple.Create((Guid)response.Json()["DiscoveryJobId"], devices);
             }
         }
 
@@ -105,7 +108,7 @@ namespace IXVEVO.Selbelia.Web.Tests
         [Fact]
         public void VerifyJobOnDiscoveredDevicesIsCreatedUpdatedAndRead()
         {
-            var devices = DiscoveredDevices();
+            var devices = Discover().Item2;
             Assert.Equal(2, devices.Count);
             var name = Unique("jt verify");
             var created = TestApi.Send(HttpMethod.Post, "verifyJobs", new { Name = name, DeviceIDs = devices }, Admin).Json();
@@ -144,9 +147,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "jobs/" + id, new { Name = name }, Admin).StatusCode);
             Assert.Equal(name, (string)Job(id)["Name"]);
 
-            DiscoveredDevices();
-            var discovery = TestApi.Send(HttpMethod.Get, "jobs", token: Admin).Json().Last(j => (int)j["Type"] == 0);
-            var discoveryId = (Guid)discovery["Id"];
+            var discoveryId = Discover().Item1;
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "discoveryJobs/" + discoveryId, new { Name = name + " d" }, Admin).StatusCode);
             Assert.Equal(name + " d", (string)Job(discoveryId)["Name"]);
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "jobs/" + discoveryId, new { Name = name + " e" }, Admin).StatusCode);

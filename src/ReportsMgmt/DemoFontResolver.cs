@@ -54,8 +54,8 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             }
 
             // Only families not handled above reach this, so they come from fonts installed on the
-            // host.
-            return PlatformFontResolver.ResolveTypeface(familyName, isBold, isItalic);
+            // host, else (PdfSharp asks again by the family name inside the served files) the default.
+            return PlatformFontResolver.ResolveTypeface(familyName, isBold, isItalic) ?? ResolveTypeface(DefaultFontName, isBold, isItalic);
         }
 
         /// <summary>
@@ -139,9 +139,9 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
 
         private static byte[] LoadFontData(string name)
         {
-            // MapPath needs a hosting environment, so outside IIS this path cannot be resolved.
+            // The application folder is known on the renderer's pool threads too (MapPath is not).
             // The backslash separators assume a Windows file system.
-            var path = HostingEnvironment.MapPath("~/client") + @"\assets\fonts\hpfonts\";
+            var path = HostingEnvironment.ApplicationPhysicalPath + @"client\assets\fonts\hpfonts\";
             // A missing file throws here instead of returning null.
             var data = File.ReadAllBytes(path + name);
             return data;

@@ -92,6 +92,11 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
 			imgURLHPLogo = filePath + "\\assets\\images\\logo-50px.png";
 
 			reportType = reportsResult.ReportType;
+			// The summary types are drawn in the layout of the matching detail type.
+			reportsResult.ReportType = reportType == ReportType.DevicesNotAssessedSummary ? ReportType.SecurityDetails
+				: reportType == ReportType.DevicesAssessedSummary ? ReportType.AssessmentDetails
+				: reportType == ReportType.DevicesRecommendationsSummary ? ReportType.RecommendationsDetails
+				: reportType == ReportType.DevicesRemediatedSummary ? ReportType.RemediationStatus : reportType;
 
 			// The preferences come from the user tied to the current request context. The
 			// constructor therefore needs to run where that user is available.

@@ -12,9 +12,12 @@ namespace MigraDocCore.DocumentObjectModel
             return cell.AddImage(ImageSource.FromFile(fileName));
         }
 
+        /// <summary>
+        /// An empty file name (a device state without an icon) places no image; the document is still built.
+        /// </summary>
         public static Image AddImage(this Paragraph paragraph, string fileName)
         {
-            return paragraph.AddImage(ImageSource.FromFile(fileName));
+            return string.IsNullOrEmpty(fileName) ? new Image() : paragraph.AddImage(ImageSource.FromFile(fileName));
         }
     }
 }

@@ -160,7 +160,7 @@ namespace LocksmithBusinessLogic.ReportMgmt
                 Id = d.ID,
                 Name = d.Name,
                 HostName = d.HostName ?? d.DeviceHostName,
-                Model = d.Model,
+                Model = d.Model ?? string.Empty,
                 IPAddress = d.IPAddress,
                 HasCredentialsSet = d.HasCredentialsSet,
                 CredentialStatus = d.HasValidCredentials,

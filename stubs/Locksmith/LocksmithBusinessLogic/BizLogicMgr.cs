@@ -1,4 +1,8 @@
 // Stands in for the product's business-logic library (namespace LocksmithBusinessLogic), written from its callers in src/.
+using System;
+using System.ServiceModel;
+using LocksmithBusinessLogic.LocksmithService;
+
 namespace LocksmithBusinessLogic
 {
     /// <summary>
@@ -8,6 +12,7 @@ namespace LocksmithBusinessLogic
     {
         private static readonly BizLogicMgr instance = new BizLogicMgr();
         private static readonly AuditLogger auditLog = new AuditLogger();
+        private static ServiceHost serviceHost;
 
         private BizLogicMgr()
         {
@@ -38,8 +43,16 @@ namespace LocksmithBusinessLogic
                 return;
             }
 
-            // LOCKSMITH SERVICE: host the ILocksmithService stand-in here, in-process, at
-            // net.tcp://localhost:8003/LocksmithService/ over the same store (see DESIGN.md).
+            // The Locksmith service, in-process over the same store, once per app domain; it is closed
+            // when the domain unloads so that a new domain of the host can listen again.
+            if (serviceHost == null)
+            {
+                var host = new ServiceHost(new LocksmithServiceImpl());
+                host.AddServiceEndpoint(typeof(ILocksmithService), LocksmithServiceImpl.CreateBinding(), "net.tcp://localhost:8003/LocksmithService/");
+                host.Open();
+                AppDomain.CurrentDomain.DomainUnload += (sender, e) => host.Abort();
+                serviceHost = host;
+            }
 
             this.ServerConfigSuccessfullyInitialized = true;
         }

@@ -20,7 +20,7 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
         {
             var properties = this.PropertyNames.Select(validationContext.ObjectType.GetProperty);
             var discoveryTaskType = properties.Select(p => p.GetValue(validationContext.ObjectInstance, null)).OfType<DiscoveryTaskType>();
-            if (discoveryTaskType.ToList().Count > 0 && discoveryTaskType.ToList()[0] == DiscoveryTaskType.IPRange)
+            if (discoveryTaskType.ToList().Count > 0 && discoveryTaskType.ToList()[0] != DiscoveryTaskType.IPList && discoveryTaskType.ToList()[0] != DiscoveryTaskType.Subnet)
             {
                 if (value == null)
                 {
@@ -84,11 +84,11 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
             return this.GetInteger(EndIPRange) - this.GetInteger(StartIPRange) + 1;
         }
 
-        private int GetInteger(IPAddress IP)
+        private long GetInteger(IPAddress IP)
         {
             byte[] byteIP = IP.GetAddressBytes();
 
-            int nResult = byteIP[0];
+            long nResult = byteIP[0];
             nResult = (nResult * 256) + byteIP[1];
             nResult = (nResult * 256) + byteIP[2];
             nResult = (nResult * 256) + byteIP[3];

@@ -20,7 +20,7 @@ namespace IXVEVO.Selbelia.Web.DiscoveryMgmt
         {
             var properties = this.PropertyNames.Select(validationContext.ObjectType.GetProperty);
             var discoveryTaskType = properties.Select(p => p.GetValue(validationContext.ObjectInstance, null)).OfType<DiscoveryTaskType>();
-            if (discoveryTaskType.ToList().Count > 0 && discoveryTaskType.ToList()[0] == DiscoveryTaskType.IP)
+            if (discoveryTaskType.ToList().Count > 0 && discoveryTaskType.ToList()[0] == DiscoveryTaskType.IPList)
             {
                 if (value == null)
                 {

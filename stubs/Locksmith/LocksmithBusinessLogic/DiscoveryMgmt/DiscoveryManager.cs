@@ -14,7 +14,10 @@ namespace LocksmithBusinessLogic.DiscoveryMgmt
     /// </summary>
     public class DiscoveryManager : IDiscoveryManager
     {
-        private const int MaxRangeSize = 1024;
+        /// <summary>
+        /// The web validator's limit (a class B network less its two reserved addresses).
+        /// </summary>
+        private const int MaxRangeSize = 65534;
 
         public ScheduledTaskVO AddDevice(ScheduledTaskVO discoveryTask)
         {
@@ -26,14 +29,21 @@ namespace LocksmithBusinessLogic.DiscoveryMgmt
             var addresses = Addresses(discoveryTask.DiscoveryVO);
             lock (Store.Sync)
             {
+                var groupId = discoveryTask.DiscoveryVO.GroupID;
+                if (groupId != Guid.Empty && !Store.Groups.ContainsKey(groupId))
+                {
+                    throw new LocksmithCore.ExceptionNotFound("No group with ID " + groupId);
+                }
+
+                var known = Store.Devices.Values.GroupBy(d => d.IPAddress ?? string.Empty).ToDictionary(g => g.Key, g => g.First());
                 discoveryTask.ID = Guid.NewGuid();
                 discoveryTask.Status = "Completed";
                 discoveryTask.LastRunDate = DateTime.Now;
                 Store.Tasks[discoveryTask.ID] = discoveryTask;
                 foreach (var address in addresses)
                 {
-                    var device = Store.Devices.Values.FirstOrDefault(d => d.IPAddress == address);
-                    if (device == null)
+                    DeviceVO device;
+                    if (!known.TryGetValue(address, out device))
                     {
                         device = new DeviceVO
                         {
@@ -52,7 +62,7 @@ namespace LocksmithBusinessLogic.DiscoveryMgmt
                     }
 
                     HashSet<Guid> members;
-                    if (Store.GroupDevices.TryGetValue(discoveryTask.DiscoveryVO.GroupID, out members))
+                    if (Store.GroupDevices.TryGetValue(groupId, out members))
                     {
                         members.Add(device.ID);
                     }

@@ -113,7 +113,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(HttpStatusCode.BadRequest, Send(HttpMethod.Put, "discoveryJobs/" + Guid.NewGuid(), new { }).StatusCode);
         }
 
-        [Fact(Skip = "Needs TaskManager.Update (issue 7)")]
+        [Fact]
         public void DiscoveryJobIsRenamedAndUnknownJobIs404()
         {
             var job = (Guid)Send(HttpMethod.Post, "discoveryJobs", new { DiscoveryType = "IPList", IpAddresses = new[] { Net() + "1" }, DiscoveryJobName = "before" }).Json()["DiscoveryJobId"];

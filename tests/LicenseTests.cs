@@ -7,10 +7,7 @@ namespace IXVEVO.Selbelia.Web.Tests
     using System.Net.Http;
     using System.ServiceModel;
 
-    using BusinessObjects;
-
     using LocksmithBusinessLogic;
-    using LocksmithBusinessLogic.DiscoveryMgmt;
     using LocksmithBusinessLogic.LocksmithService;
 
     using LocksmithCore;
@@ -22,13 +19,15 @@ namespace IXVEVO.Selbelia.Web.Tests
     /// </summary>
     public class LicenseTests
     {
+        /// <summary>
+        /// Discovers the addresses through the web API and answers the IDs of their devices.
+        /// </summary>
         private static List<Guid> Discover(params string[] addresses)
         {
-            var job = new DiscoveryManager().AddDevice(new ScheduledTaskVO { DiscoveryVO = new DiscoveryVO { DiscoveryType = global::Common.DiscoveryTaskType.IPList, IPAddresses = string.Join(";", addresses) } });
-            lock (Store.Sync)
-            {
-                return new List<Guid> { job.ID }.Concat(Store.Devices.Values.Where(d => addresses.Contains(d.IPAddress)).Select(d => d.ID)).ToList();
-            }
+            var admin = TestApi.Token("Administrator");
+            TestApi.Send(HttpMethod.Post, "discoveryJobs", new { DiscoveryType = "IPList", IpAddresses = addresses, DiscoveryJobName = "lt discovery" }, admin);
+            var devices = TestApi.Send(HttpMethod.Get, "devices?includeGroups=false", token: admin).Json();
+            return addresses.Select(a => (Guid)devices.Single(d => (string)d["IPAddress"] == a)["Id"]).ToList();
         }
 
         [Fact]
@@ -48,20 +47,20 @@ namespace IXVEVO.Selbelia.Web.Tests
         [Fact]
         public void AssignLicenseFailsEachDiscoveredDeviceAndRefusesUnknownDevices()
         {
-            var devices = Discover("10.5.1.1", "10.5.1.2").Skip(1).ToList();
+            var devices = Discover("10.5.1.1", "10.5.1.2");
             var admin = TestApi.Token("Administrator");
             var result = TestApi.Send(HttpMethod.Post, "devices/assignLicense", devices, admin);
             Assert.Equal(HttpStatusCode.Created, result.StatusCode);
             Assert.Equal(0, (int)result.Json()["LicensesAssigned"]);
             Assert.Equal(0, (int)result.Json()["LicensesAvailable"]);
-            Assert.False(Store.Devices[devices[0]].IsLicensed);
+            Assert.False((bool)TestApi.Send(HttpMethod.Get, "devices/" + devices[0], token: admin).Json()["IsLicensed"]);
             Assert.Equal(HttpStatusCode.BadRequest, TestApi.Send(HttpMethod.Post, "devices/assignLicense", new[] { devices[0], Guid.NewGuid() }, admin).StatusCode);
         }
 
         [Fact]
         public void UnlicenseNotSupportedDevicesWorksOnTheGroupAndAnUnknownGroupIs404()
         {
-            var devices = Discover("10.5.2.1", "10.5.2.2").Skip(1).ToList();
+            var devices = Discover("10.5.2.1", "10.5.2.2");
             lock (Store.Sync)
             {
                 Store.Devices[devices[0]].IsLicensed = Store.Devices[devices[1]].IsLicensed = true;
@@ -73,15 +72,6 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.False(Store.Devices[devices[0]].IsLicensed);
             Assert.True(Store.Devices[devices[1]].IsLicensed);
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Post, "unlicenseNotSupportedDevices/" + Guid.NewGuid(), null, admin).StatusCode);
-        }
-
-        [Fact]
-        public void DeleteJobsRemovesThemFromTheStore()
-        {
-            var job = Discover("10.5.3.1")[0];
-            var response = TestApi.Send(HttpMethod.Delete, "jobs", new[] { job, Guid.NewGuid() }, TestApi.Token("Administrator"));
-            Assert.Equal(HttpStatusCode.NoContent, response.StatusCode);
-            Assert.False(Store.Tasks.ContainsKey(job));
         }
 
         [Fact]

@@ -44,11 +44,13 @@ namespace LocksmithBusinessLogic
             }
 
             // The Locksmith service, in-process over the same store, once per app domain; it is closed
-            // when the domain unloads so that a new domain of the host can listen again.
+            // when the domain unloads so that a new domain of the host can listen again. Mono does not
+            // enforce the binding's Windows transport security, so it listens on loopback only.
             if (serviceHost == null)
             {
                 var host = new ServiceHost(new LocksmithServiceImpl());
-                host.AddServiceEndpoint(typeof(ILocksmithService), LocksmithServiceImpl.CreateBinding(), "net.tcp://localhost:8003/LocksmithService/");
+                host.AddServiceEndpoint(typeof(ILocksmithService), LocksmithServiceImpl.CreateBinding(), "net.tcp://localhost:8003/LocksmithService/")
+                    .ListenUri = new Uri("net.tcp://127.0.0.1:8003/LocksmithService/");
                 host.Open();
                 AppDomain.CurrentDomain.DomainUnload += (sender, e) => host.Abort();
                 serviceHost = host;

@@ -36,16 +36,16 @@ namespace LocksmithBusinessLogic.LocksmithService
                 throw Invalid("taskIds is required.");
             }
 
+            int count = 0;
             lock (Store.Sync)
             {
                 foreach (var id in taskIds)
                 {
-                    Store.Tasks.Remove(id);
-                    Store.ScheduledReports.Remove(id);
+                    count += Store.Tasks.Remove(id) | Store.ScheduledReports.Remove(id) ? 1 : 0;
                 }
             }
 
-            Audit("Tasks deleted: " + taskIds.Count, user, AuditLoggingOutcome.Success);
+            Audit("Tasks deleted: " + count, user, AuditLoggingOutcome.Success);
         }
 
         public LicenseDetails GetLicenseDetails()

@@ -10,6 +10,8 @@ namespace IXVEVO.Selbelia.Web.Tests
 
     using Xunit;
 
+    using Status = global::Common.Status;
+
     /// <summary>
     /// Discovery, devices, groups, credentials, addresses and certificates, through the web API.
     /// </summary>
@@ -325,14 +327,16 @@ namespace IXVEVO.Selbelia.Web.Tests
         {
             var answer = (JArray)Send(HttpMethod.Post, "resolveAddresses", new object[] { new { HostName = "localhost" }, new { HostName = "no-such-host.invalid" }, new { IPAddress = "127.0.0.1" } }).Json();
             Assert.Equal("127.0.0.1", (string)answer[0]["IPAddress"]);
-            Assert.Equal(0, (int)answer[0]["Status"]);
-            Assert.Equal(1, (int)answer[1]["Status"]);
+            Assert.Equal(Status.Success, (Status)(int)answer[0]["Status"]);
+            Assert.Equal(Status.Failure, (Status)(int)answer[1]["Status"]);
             Assert.False(string.IsNullOrEmpty((string)answer[1]["ErrorMessage"]));
             Assert.False(string.IsNullOrEmpty((string)answer[2]["HostName"]));
             Assert.Equal(HttpStatusCode.BadRequest, Send(HttpMethod.Post, "resolveAddresses", new[] { new { IPAddress = "1.2.3" } }).StatusCode);
 
             var parsed = Send(HttpMethod.Post, "parseToIPAddress", new { IPAddress = "10.1" }).Json();
             Assert.Equal("10.0.0.1", (string)parsed["IPAddress"]);
+            Assert.Equal(Status.Success, (Status)(int)parsed["Status"]);
+            Assert.Equal(Status.Failure, (Status)(int)Send(HttpMethod.Post, "parseToIPAddress", new { IPAddress = "printer" }).Json()["Status"]);
         }
 
         [Fact]

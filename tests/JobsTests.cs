@@ -15,6 +15,8 @@ namespace IXVEVO.Selbelia.Web.Tests
 
     using Xunit;
 
+    using Status = global::Common.Status;
+
     /// <summary>
     /// Assessment, assessment-and-remediation and verify jobs, the job list, rename, rerun and delete.
     /// </summary>
@@ -129,14 +131,14 @@ namespace IXVEVO.Selbelia.Web.Tests
         {
             var id = (Guid)Assessment(Unique("jt rerun"), Later)["JobId"];
             var first = TestApi.Send(HttpMethod.Post, "jobs/" + id + "/rerun", token: Admin).Json();
-            Assert.Equal(0, (int)first["Status"]);
+            Assert.Equal(Status.Success, (Status)(int)first["Status"]);
             Assert.Equal("Running", (string)Job(id)["Status"]);
             Assert.Equal(Later, (DateTime)Job(id)["NextRunDate"]);
 
             var again = TestApi.Send(HttpMethod.Post, "jobs/" + id + "/rerun", token: Admin).Json();
-            Assert.Equal(new[] { 1, 2 }, new[] { (int)again["Status"], (int)again["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, 2 }, new[] { (int)again["Status"], (int)again["Reason"] });
             var unknown = TestApi.Send(HttpMethod.Post, "jobs/" + Guid.NewGuid() + "/rerun", token: Admin).Json();
-            Assert.Equal(new[] { 1, 1 }, new[] { (int)unknown["Status"], (int)unknown["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, 1 }, new[] { (int)unknown["Status"], (int)unknown["Reason"] });
         }
 
         [Fact]

@@ -14,6 +14,8 @@ namespace IXVEVO.Selbelia.Web.Tests
 
     using Xunit;
 
+    using Status = global::Common.Status;
+
     /// <summary>
     /// Licences and jobs that go through the in-process Locksmith service; no licence is ever installed.
     /// </summary>
@@ -40,7 +42,7 @@ namespace IXVEVO.Selbelia.Web.Tests
 
             var added = TestApi.Send(HttpMethod.Post, "licenses", new { LicenseData = "LICENSE-KEY-1234" }, TestApi.Token("Administrator"));
             Assert.Equal(HttpStatusCode.Created, added.StatusCode);
-            Assert.Equal(1, (int)added.Json());
+            Assert.Equal(Status.Failure, (Status)(int)added.Json());
             Assert.Equal(HttpStatusCode.BadRequest, TestApi.Send(HttpMethod.Post, "licenses", new { LicenseData = "" }, TestApi.Token("Administrator")).StatusCode);
         }
 

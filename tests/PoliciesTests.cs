@@ -7,6 +7,8 @@ namespace IXVEVO.Selbelia.Web.Tests
     using Newtonsoft.Json.Linq;
     using Xunit;
 
+    using Status = global::Common.Status;
+
     /// <summary>
     /// Policies, templates, policy metadata and GUIDs. Create, read one, update, export, import and
     /// templates ask the Locksmith service for the licence (NoLicense).
@@ -128,17 +130,17 @@ namespace IXVEVO.Selbelia.Web.Tests
                 TestApi.Send(HttpMethod.Post, "policies/import", new { PolicyName = name, PassPhrase = pass, PolicyData = data }, Admin).Json();
             var copy = Unique("Imported");
             var result = import(copy, "pass-phrase-1", exported);
-            Assert.Equal(0, (int)result["Status"]);
+            Assert.Equal(Status.Success, (Status)(int)result["Status"]);
             var imported = TestApi.Send(HttpMethod.Get, "policies", null, Admin).Json().Single(p => (string)p["Name"] == copy);
             Assert.NotEqual((string)policy["Id"], (string)imported["Id"]);
             Assert.Equal("PolicySetHPDemo", (string)imported["PolicyType"]);
 
             result = import(null, "pass-phrase-1", exported);
-            Assert.Equal(new[] { 1, 2 }, new[] { (int)result["Status"], (int)result["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, 2 }, new[] { (int)result["Status"], (int)result["Reason"] });
             result = import(Unique("Wrong"), "wrong-phrase", exported);
-            Assert.Equal(new[] { 1, 1 }, new[] { (int)result["Status"], (int)result["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, 1 }, new[] { (int)result["Status"], (int)result["Reason"] });
             result = import(Unique("Broken"), "pass-phrase-1", exported.Substring(0, exported.Length / 2));
-            Assert.Equal(new[] { 1, 1 }, new[] { (int)result["Status"], (int)result["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, 1 }, new[] { (int)result["Status"], (int)result["Reason"] });
         }
 
         [Fact]

@@ -27,8 +27,8 @@ namespace Common
 
     public enum Status
     {
-        Success,
-        Failure
+        Failure,
+        Success
     }
 
     /// <summary>Value names build display-string keys ("...credentialdisplaytext").</summary>

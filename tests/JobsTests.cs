@@ -7,7 +7,6 @@ namespace IXVEVO.Selbelia.Web.Tests
     using System.Net.Http;
     using System.Threading;
 
-    using BusinessObjects;
 
     using LocksmithBusinessLogic;
 
@@ -36,24 +35,15 @@ namespace IXVEVO.Selbelia.Web.Tests
             return prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
-        /// <summary>
-        /// A policy put straight into the store: creating one goes through the licence check of the
-        /// Locksmith service (issues 5 and 6).
-        /// </summary>
         private static Guid Policy(string name)
         {
-            var id = Guid.NewGuid();
-            lock (Store.Sync)
-            {
-                Store.Policies[id] = new PolicyVO { PolicyMetaDataVO = new PolicyMetaDataVO { ID = id, Name = name } };
-            }
-
-            return id;
+            var response = TestApi.Send(HttpMethod.Post, "policies", new { Name = name, PolicyType = "PolicySetBasic" }, Admin);
+            Assert.Equal(HttpStatusCode.Created, response.StatusCode);
+            return (Guid)response.Json()["Id"];
         }
 
         /// <summary>
-        /// A discovery job of two new addresses; answers its id and the ids of the devices it made,
-        /// read from the store (the device list is issue 4's).
+        /// A discovery job of two new addresses; answers its id and the ids of the devices it made.
         /// </summary>
         private static Tuple<Guid, List<Guid>> Discover()
         {
@@ -62,11 +52,9 @@ namespace IXVEVO.Selbelia.Web.Tests
             var discovery = new { DiscoveryType = "IPList", IpAddresses = addresses, DiscoveryJobName = Unique("jt discovery") };
             var response = TestApi.Send(HttpMethod.Post, "discoveryJobs", discovery, Admin);
             Assert.Equal(HttpStatusCode.Created, response.StatusCode);
-            lock (Store.Sync)
-            {
-                var devices = Store.Devices.Values.Where(d => addresses.Contains(d.IPAddress)).Select(d => d.ID).ToList();
-                return Tuple.Create((Guid)response.Json()["DiscoveryJobId"], devices);
-            }
+            var devices = TestApi.Send(HttpMethod.Get, "devices?includeGroups=false", token: Admin).Json()
+                .Where(d => addresses.Contains((string)d["IPAddress"])).Select(d => (Guid)d["Id"]).ToList();
+            return Tuple.Create((Guid)response.Json()["DiscoveryJobId"], devices);
         }
 
         private static JToken Assessment(string name, DateTime start, string cycle = "Daily")
@@ -169,7 +157,7 @@ namespace IXVEVO.Selbelia.Web.Tests
                 Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Get, path + unknown, token: Admin).StatusCode);
             }
 
-            var body = new { Name = Unique("jt missing"), GroupId = Store.AllDevicesGroupId, PolicyId = Policy("jt p"), RepeatCycle = "Daily", StartTime = Later };
+            var body = new { Name = Unique("jt missing"), GroupId = Store.AllDevicesGroupId, PolicyId = Policy(Unique("jt p")), RepeatCycle = "Daily", StartTime = Later };
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Put, "assessmentJobs/" + unknown, body, Admin).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Put, "verifyJobs/" + unknown, new { Name = "x" }, Admin).StatusCode);
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Post, "assessmentJobs", new { body.Name, GroupId = unknown, body.PolicyId, body.StartTime }, Admin).StatusCode);
@@ -203,7 +191,7 @@ namespace IXVEVO.Selbelia.Web.Tests
         [Fact]
         public void AssessmentAndRemediationJobIsRefusedWithoutLicence()
         {
-            var body = new { Name = Unique("jt ar"), GroupId = Store.AllDevicesGroupId, PolicyId = Policy("jt ar"), RepeatCycle = "Daily", StartTime = Later };
+            var body = new { Name = Unique("jt ar"), GroupId = Store.AllDevicesGroupId, PolicyId = Policy(Unique("jt ar")), RepeatCycle = "Daily", StartTime = Later };
             Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Post, "assessmentAndRemediationJobs", body, Admin).StatusCode);
         }
 

@@ -46,12 +46,7 @@ namespace LocksmithBusinessLogic.DeviceMgmt
                 IEnumerable<DeviceVO> devices = Store.Devices.Values;
                 if (filter.GroupID != Guid.Empty)
                 {
-                    HashSet<Guid> members;
-                    if (!Store.GroupDevices.TryGetValue(filter.GroupID, out members))
-                    {
-                        throw new ExceptionNotFound("No group with ID " + filter.GroupID);
-                    }
-
+                    var members = Store.GroupDevices[GroupManager.Find(filter.GroupID).ID];
                     devices = devices.Where(d => members.Contains(d.ID));
                 }
 

@@ -30,9 +30,9 @@ namespace LocksmithBusinessLogic.DiscoveryMgmt
             lock (Store.Sync)
             {
                 var groupId = discoveryTask.DiscoveryVO.GroupID;
-                if (groupId != Guid.Empty && !Store.Groups.ContainsKey(groupId))
+                if (groupId != Guid.Empty)
                 {
-                    throw new LocksmithCore.ExceptionNotFound("No group with ID " + groupId);
+                    GroupMgmt.GroupManager.Find(groupId);
                 }
 
                 var known = Store.Devices.Values.GroupBy(d => d.IPAddress ?? string.Empty).ToDictionary(g => g.Key, g => g.First());

@@ -133,7 +133,10 @@ namespace LocksmithBusinessLogic.GroupMgmt
             return view;
         }
 
-        private static LSGroupVO Find(Guid id)
+        /// <summary>
+        /// The stored group of the ID; throws ExceptionNotFound for an unknown one (call under Store.Sync).
+        /// </summary>
+        internal static LSGroupVO Find(Guid id)
         {
             LSGroupVO group;
             if (!Store.Groups.TryGetValue(id, out group))

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Text;
 using BusinessObjects;
 using Common;
-using LocksmithCore;
 
 namespace LocksmithBusinessLogic.ReportMgmt
 {
@@ -33,10 +32,7 @@ namespace LocksmithBusinessLogic.ReportMgmt
             DeviceVO device;
             lock (Store.Sync)
             {
-                if (!Store.Devices.TryGetValue(deviceId, out device))
-                {
-                    throw new ExceptionNotFound("No device " + deviceId);
-                }
+                device = DeviceMgmt.DeviceManager.Find(new List<Guid> { deviceId })[0];
             }
 
             var now = DateTime.Now;
@@ -122,12 +118,7 @@ namespace LocksmithBusinessLogic.ReportMgmt
         {
             lock (Store.Sync)
             {
-                HashSet<Guid> members;
-                if (!Store.Groups.ContainsKey(groupId) || !Store.GroupDevices.TryGetValue(groupId, out members))
-                {
-                    throw new ExceptionNotFound("No group " + groupId);
-                }
-
+                var members = Store.GroupDevices[GroupMgmt.GroupManager.Find(groupId).ID];
                 return members.Where(Store.Devices.ContainsKey).Select(id => Store.Devices[id]).ToList();
             }
         }

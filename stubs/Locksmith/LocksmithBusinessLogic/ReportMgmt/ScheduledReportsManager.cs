@@ -109,13 +109,7 @@ namespace LocksmithBusinessLogic.ReportMgmt
                 throw new ExceptionDuplicateName("A scheduled report named " + report.Name + " exists.");
             }
 
-            LSGroupVO group;
-            if (!Store.Groups.TryGetValue(report.GroupID, out group))
-            {
-                throw new ExceptionNotFound("No group " + report.GroupID);
-            }
-
-            report.GroupName = group.Name;
+            report.GroupName = GroupMgmt.GroupManager.Find(report.GroupID).Name;
             report.EmailAddresses = report.EmailAddresses ?? new List<string>();
             report.FileLocation = string.IsNullOrEmpty(report.FileLocation) ? string.Empty : DataConstants.exportReportsFileLocation;
         }

@@ -168,12 +168,7 @@ namespace LocksmithBusinessLogic.TaskMgmt
 
             if (task.TaskJob == TaskJob.oPEN_VERIFY_JOB && filter.DeviceIDs.Count > 0)
             {
-                var unknown = filter.DeviceIDs.Keys.FirstOrDefault(d => !Store.Devices.ContainsKey(d));
-                if (unknown != Guid.Empty)
-                {
-                    throw new ExceptionNotFound("No device with id " + unknown);
-                }
-
+                DeviceMgmt.DeviceManager.Find(filter.DeviceIDs.Keys.ToList());
                 return;
             }
 

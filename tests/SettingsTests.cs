@@ -53,7 +53,11 @@ namespace IXVEVO.Selbelia.Web.Tests
             current["Subject"] = "Round trip 5";
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "smtpSettings/" + id, current.ToString(), admin).StatusCode);
             Assert.Equal("Round trip 5", (string)TestApi.Send(HttpMethod.Get, "smtpSettings", token: admin).Json()[0]["Subject"]);
-            Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Get, "smtpSettings", token: TestApi.Token("Guest")).StatusCode);
+            var guest = TestApi.Token("Guest");
+            Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Get, "smtpSettings", token: guest).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Put, "smtpSettings/" + id, current.ToString(), guest).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Post, "smtpSettings/" + id + "/verify", null, guest).StatusCode);
+            Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Post, "smtpSettings/verify", current.ToString(), guest).StatusCode);
 
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Put, "smtpSettings/" + Guid.NewGuid(), current.ToString(), admin).StatusCode);
             current["Recipients"] = new Newtonsoft.Json.Linq.JArray("not an address");

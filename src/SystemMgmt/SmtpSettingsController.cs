@@ -34,6 +34,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
 
         [HttpPut]
         [PublicApi]
+        [RequirePermission(PermissionsType.AdminBminsight)]
         [Route("api/v1/smtpSettings/{id:guid}")]
         public void Put(Guid id, SmtpSettings smtpSettings)
         {
@@ -43,6 +44,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
 
         [HttpPost]
         [PublicApi]
+        [RequirePermission(PermissionsType.AdminBminsight)]
         [Route("api/v1/smtpSettings/{id:guid}/verify")]
         public SmtpSettingsVerificationResult VerifySmtpSettings(Guid id)
         {
@@ -52,6 +54,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
 
         [HttpPost]
         [PublicApi]
+        [RequirePermission(PermissionsType.AdminBminsight)]
         [Route("api/v1/smtpSettings/verify")]
         public SmtpSettingsVerificationResult VerifySmtpSettings(SmtpSettings smtpSettings)
         {

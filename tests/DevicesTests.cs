@@ -354,7 +354,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(HttpStatusCode.BadRequest, Send(HttpMethod.Post, "certificates", new { Base64EncodedString = "bm90IGEgY2VydGlmaWNhdGU=" }).StatusCode);
             Assert.Equal(HttpStatusCode.BadRequest, Send(HttpMethod.Post, "certificates", new { Base64EncodedString = "not base64!" }).StatusCode);
 
-            Assert.False((bool)Send(HttpMethod.Post, "certificates/rootCertificate", new { Base64EncodedStringsArray = new[] { TestCertificate } }).Json());
+            Assert.True((bool)Send(HttpMethod.Post, "certificates/rootCertificate", new { Base64EncodedStringsArray = new[] { TestCertificate } }).Json());
             Assert.True((bool)Send(HttpMethod.Post, "certificates/rootCertificate", new { Base64EncodedStringsArray = new[] { string.Empty }, BoolValue = true }).Json());
         }
     }

@@ -75,14 +75,14 @@ namespace IXVEVO.Selbelia.Web.CertificateMgmt
                             // Add certificate to chain, and build.
                             chain.Build(x509Cert);
                             // A single-element chain means nothing above the certificate was
-                            // found, reported as false; two or more elements report true.
+                            // found, reported as true; two or more elements report false.
                             if (chain.ChainElements.Count == 1)
                             {
-                                isRootCertificate = false;
+                                isRootCertificate = true;
                             }
                             else
                             {
-                                isRootCertificate = true;
+                                isRootCertificate = false;
                             }
                         }
                     }

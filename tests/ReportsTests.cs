@@ -7,6 +7,8 @@ namespace IXVEVO.Selbelia.Web.Tests
     using System.Net;
     using System.Net.Http;
     using System.Threading;
+    using System.Web;
+    using System.Web.Hosting;
 
     using BusinessObjects;
 
@@ -144,19 +146,20 @@ namespace IXVEVO.Selbelia.Web.Tests
         }
 
         /// <summary>
-        /// In process the page itself stays empty (no hosting path for the images and fonts, no image
-        /// source: the start sets these); the table was looked at against the server. Needs issue 4
-        /// (GetGroups) and issue 5 (GetPreferences).
+        /// Rendered in process with the host's paths (PostHosted); the table was looked at against the
+        /// server. Needs issue 4 (GetGroups) and issue 5 (GetPreferences).
         /// </summary>
         [Fact]
         public void SummaryPdfIsAnAttachmentNamedForTheReportType()
         {
             Discover();
-            var response = TestApi.Send(HttpMethod.Post, "exportSummaryReportsAsPdf", new { groupId = AllDevices, ReportType = "DevicesNotAssessedSummary" }, Admin);
+            var response = PostHosted("exportSummaryReportsAsPdf", new { groupId = AllDevices, ReportType = "DevicesNotAssessedSummary" });
             Assert.Equal(HttpStatusCode.Created, response.StatusCode);
             Assert.Equal("Devices Not Assessed Summary", response.Content.Headers.ContentDisposition.FileName.Trim('"'));
             Assert.True(Pages(response) > 0);
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Post, "exportSummaryReportsAsPdf", new { groupId = Unknown, ReportType = "DevicesNotAssessedSummary" }, Admin).StatusCode);
+            // No PDF layout draws this type: the failure is answered, not a PDF without its table.
+            Assert.False(PostHosted("exportSummaryReportsAsPdf", new { groupId = AllDevices, ReportType = "RemediatedReport" }).IsSuccessStatusCode);
         }
 
         [Fact]
@@ -167,6 +170,36 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal("Executive Summary Report", response.Content.Headers.ContentDisposition.FileName.Trim('"'));
             Assert.True(Pages(response) > 0);
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Post, "exportExecutiveSummaryReportsAsPdf", new { groupId = Unknown }, Admin).StatusCode);
+        }
+
+        /// <summary>
+        /// Posts as the host does: with a request context whose paths map into src/, where the
+        /// report images and fonts are.
+        /// </summary>
+        private static HttpResponseMessage PostHosted(string path, object body)
+        {
+            HttpContext.Current = new HttpContext(new AppRequest());
+            try
+            {
+                return TestApi.Send(HttpMethod.Post, path, body, Admin);
+            }
+            finally
+            {
+                HttpContext.Current = null;
+            }
+        }
+
+        private sealed class AppRequest : SimpleWorkerRequest
+        {
+            public AppRequest()
+                : base("/", TestApi.AppPath, "api", string.Empty, TextWriter.Null)
+            {
+            }
+
+            public override string MapPath(string path)
+            {
+                return Path.Combine(TestApi.AppPath, path.TrimStart('/'));
+            }
         }
 
         private static int Pages(HttpResponseMessage response)

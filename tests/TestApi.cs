@@ -13,6 +13,9 @@ namespace IXVEVO.Selbelia.Web.Tests
     using System.Web.Http;
 
     using IXVEVO.Selbelia.Web.Common;
+    using IXVEVO.Selbelia.Web.ReportsMgmt;
+
+    using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 
     using Microsoft.Owin;
 
@@ -20,6 +23,11 @@ namespace IXVEVO.Selbelia.Web.Tests
     using Newtonsoft.Json.Linq;
 
     using Owin;
+
+    using PdfSharpCore.Fonts;
+    using PdfSharpCore.Utils;
+
+    using SixLabors.ImageSharp.PixelFormats;
 
     /// <summary>
     /// The program as its start joins it, in process: Web API through WebApiConfig.Register behind an
@@ -29,6 +37,8 @@ namespace IXVEVO.Selbelia.Web.Tests
     public static class TestApi
     {
         public const string Password = "Test-pass-1";
+
+        public static readonly string AppPath = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../src/"));
 
         private static readonly object Sync = new object();
         private static HttpClient client;
@@ -46,6 +56,11 @@ namespace IXVEVO.Selbelia.Web.Tests
 
                 DataConstants.InitializeFromWebAppConfig();
                 BussinessLogicInstanceCreator.CreateSingletonInstance();
+                // The host's application folder (src/, where the report fonts and images are) and what the start sets.
+                AppDomain.CurrentDomain.SetData(".appPath", AppPath);
+                AppDomain.CurrentDomain.SetData(".appVPath", "/");
+                GlobalFontSettings.FontResolver = new DemoFontResolver();
+                ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
                 var config = new HttpConfiguration();
                 WebApiConfig.Register(config);
                 config.EnsureInitialized();

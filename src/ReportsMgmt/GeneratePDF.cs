@@ -188,9 +188,8 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             // Create a new MigraDoc document.
             Document document = new Document();
 
-            // Exceptions raised while building the content are discarded, and whatever was built
-            // up to that point is returned. So the retry in CallbackResolveObject only sees
-            // exceptions thrown by rendering or saving.
+            // Exceptions raised while building the content are passed on, so the retry in
+            // CallbackResolveObject sees them as it sees those of rendering or saving.
             try
             {
                 //Get the preferred language strings to display the report header
@@ -210,6 +209,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             }
             catch (Exception)
             {
+                throw;
             }
             return document;
         }

@@ -295,15 +295,14 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
             XmlTextWriter tw = null;
             try
             {
-                // Serialization errors are swallowed; partial output may remain in the writer and
-                // reach the parsing below.
+                // Serialization errors are passed on to the caller.
                 XmlSerializer serializer = new XmlSerializer(o.GetType());
                 tw = new XmlTextWriter(sw);
                 serializer.Serialize(tw, o);                
             }
             catch (Exception)
             {
-                // Do Nothing
+                throw;
             }
             finally
             {
@@ -319,8 +318,7 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
             if (!string.IsNullOrEmpty(strXML))
             {
                 XmlDocument docxml = new XmlDocument();
-                // Re-parsing lets the serializer's own declaration and root element be dropped;
-                // malformed partial output throws here.
+                // Re-parsing lets the serializer's own declaration and root element be dropped.
                 docxml.LoadXml(sw.ToString());
                 XmlNode xml = docxml.DocumentElement;
                 // The root is replaced with a fixed name and a UTF-8 declaration. Every

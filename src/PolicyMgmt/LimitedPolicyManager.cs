@@ -178,7 +178,7 @@ namespace IXVEVO.Selbelia.Web.PolicyMgmt
             String policyType;
             //Retrieve policy Type and validate.
             var policyTypeNode = partialPolicyXMLDoc.SelectSingleNode("policy_Policy");
-            if (policyTypeNode != null)
+            if (policyTypeNode != null && policyTypeNode.Attributes["policy_PolicyType"] != null)
             {
                 policyType = policyTypeNode.Attributes["policy_PolicyType"].Value;
             }

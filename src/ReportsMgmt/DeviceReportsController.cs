@@ -666,6 +666,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                 // QueueUserWorkItem calls.
                 totalNumThreadsQueued = reportsResultsWithMemoryStream.Count;
                 threadStateInfo = new ThreadStateInfo(totalNumThreadsQueued, false);
+                ThreadPool.GetMinThreads(out minThreadCountToRestore, out minIOThreads);
                 // Raises the pool minimum before queuing so the chunks start without the pool's
                 // gradual thread injection. The value in minThreadCountToRestore is applied once
                 // all chunks are done.

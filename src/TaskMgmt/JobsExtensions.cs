@@ -88,9 +88,8 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
             {
                 foreach (var deviceid in verifyTaskBase.DeviceIDs)
                 {
-                    // Keyed by device id, so a repeated id in the request throws when it is added
-                    // a second time.
-                    scheduledTaskVo.QueryFilterDeviceVO.DeviceIDs.Add(deviceid, new DBNodeIdenityVO(deviceid));
+                    // Keyed by device id, so a repeated id in the request is kept once.
+                    scheduledTaskVo.QueryFilterDeviceVO.DeviceIDs[deviceid] = new DBNodeIdenityVO(deviceid);
                 }
             }
             else if (verifyTaskBase.GroupId != Guid.Empty)

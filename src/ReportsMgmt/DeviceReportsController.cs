@@ -645,21 +645,21 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
         /// <summary>
         /// Renders each chunk into its own PDF on the thread pool and blocks until every chunk has
         /// finished, so the returned list holds the filled memory streams in the same order as the
-        /// input chunks. Only the first queued chunk gets HasPreviousPage true. HasNextPage is
+        /// input chunks. Only the first queued chunk gets isFirstFile true. isMultipleFiles is
         /// false only when there is a single chunk, so with several chunks every generator,
-        /// including the last, is told a next page exists. An empty list queues nothing and comes
+        /// including the last, is told there are several files. An empty list queues nothing and comes
         /// back unchanged.
         /// </summary>
         private List<DeviceSummaryReportsResultWithMemoryStream> Resolve(List<DeviceSummaryReportsResultWithMemoryStream> reportsResultsWithMemoryStream,
                 string groupName, int totalDevices, string locale)
         {
-            bool HasNextPage = true;
-            bool HasPreviousPage = true;
+            bool isMultipleFiles = true;
+            bool isFirstFile = true;
             if (reportsResultsWithMemoryStream.Count > 0)
             {
                 if (reportsResultsWithMemoryStream.Count == 1)
                 {
-                    HasNextPage = false;
+                    isMultipleFiles = false;
                 }
                 // ThreadStateInfo is created with the number of queued items, and
                 // WaitForAllThreads below relies on that count matching the number of
@@ -674,11 +674,11 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                 GeneratePDF generator = null;
                 foreach (var report in reportsResultsWithMemoryStream)
                 {
-                    generator = new GeneratePDF(report, groupName, HasPreviousPage, HasNextPage, totalDevices, locale);
+                    generator = new GeneratePDF(report, groupName, isFirstFile, isMultipleFiles, totalDevices, locale);
                     ThreadPool.QueueUserWorkItem(generator.CallbackResolveObject, threadStateInfo);
                     // Cleared after the first item is queued, so each later generator sees false
                     // whatever order the pool runs them in.
-                    HasPreviousPage = false;
+                    isFirstFile = false;
                 }
                 threadStateInfo.WaitForAllThreads();
                 SetMinThreadCount(minThreadCountToRestore);

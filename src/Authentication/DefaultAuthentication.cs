@@ -26,15 +26,14 @@ namespace IXVEVO.Selbelia.Web.Authentication
         public bool LogOn(string userName, string password, out WindowsIdentity windowsIdentity)
         {
             bool bRet = false;
-            WindowsIdentity windowsIdentity2 = null;
+            windowsIdentity = null;
             if (_authenticationSettings.IsWindowsAuthenticationEnabled)
             {
-                bRet = _userMgmt.ValidateUser(userName, password, _authenticationSettings, out windowsIdentity2);
+                bRet = _userMgmt.ValidateUser(userName, password, _authenticationSettings, out windowsIdentity);
             }
             else if (_authenticationSettings.IsHPPAuthenticationEnabled)
             {
             }
-            windowsIdentity = windowsIdentity2;
             return bRet;
         }
 

@@ -59,7 +59,7 @@ namespace IXVEVO.Selbelia.Web.Common
             string controller = actionExecutedContext.ActionContext.ControllerContext.ControllerDescriptor.ControllerName;
             // A missing response is logged as 500, which covers actions that ended in an unhandled
             // exception.
-            HttpStatusCode statusCode = (HttpStatusCode)((null != actionExecutedContext.Response) ? (int)actionExecutedContext.Response.StatusCode : 500);
+            HttpStatusCode statusCode = (null != actionExecutedContext.Response) ? actionExecutedContext.Response.StatusCode : HttpStatusCode.InternalServerError;
 
             // Stop stopwatch and log action, result, and message.
             var stopwatch = (Stopwatch)actionExecutedContext.Request.Properties[StopwatchKey];

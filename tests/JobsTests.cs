@@ -187,7 +187,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(HttpStatusCode.BadRequest, TestApi.Send(HttpMethod.Post, "verifyJobs", new { Name = "jt bad", DeviceIDs = new Guid[0] }, Admin).StatusCode);
         }
 
-        /// <summary>Needs the Locksmith service (issue 5) for the licence.</summary>
+        /// <summary>Needs the Locksmith service for the licence.</summary>
         [Fact]
         public void AssessmentAndRemediationJobIsRefusedWithoutLicence()
         {
@@ -195,7 +195,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Post, "assessmentAndRemediationJobs", body, Admin).StatusCode);
         }
 
-        /// <summary>Needs the Locksmith service (issue 5), which deletes the tasks.</summary>
+        /// <summary>Needs the Locksmith service, which deletes the tasks.</summary>
         [Fact]
         public void DeleteRemovesJobs()
         {

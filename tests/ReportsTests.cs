@@ -147,7 +147,7 @@ namespace IXVEVO.Selbelia.Web.Tests
 
         /// <summary>
         /// Rendered in process with the host's paths (PostHosted); the table was looked at against the
-        /// server. Needs issue 4 (GetGroups) and issue 5 (GetPreferences).
+        /// server. Needs the Locksmith service's GetGroups and GetPreferences.
         /// </summary>
         [Fact]
         public void SummaryPdfIsAnAttachmentNamedForTheReportType()
@@ -289,7 +289,7 @@ namespace IXVEVO.Selbelia.Web.Tests
         }
 
         /// <summary>
-        /// Deleting goes through the Locksmith service's DeleteTasks: needs issue 5.
+        /// Deleting goes through the Locksmith service's DeleteTasks.
         /// </summary>
         [Fact]
         public void DeletedScheduledReportsAreGone()

@@ -34,17 +34,17 @@ namespace IXVEVO.Selbelia.Web
                 return true;
             }
 
-            PublicApiAttribute controllerAttr = actionDescriptor.GetCustomAttributes<PublicApiAttribute>().FirstOrDefault();
+            PublicApiAttribute actionAttr = actionDescriptor.GetCustomAttributes<PublicApiAttribute>().FirstOrDefault();
             NonActionAttribute nonActionAttribute = actionDescriptor.GetCustomAttributes<NonActionAttribute>().FirstOrDefault();
 
-            if (controllerAttr == null && nonActionAttribute == null)
+            if (actionAttr == null && nonActionAttribute == null)
             {
                 // Check if any ControllerAttributes were defined at the class level
                 var attr = actionDescriptor.ControllerDescriptor.GetCustomAttributes<PublicApiAttribute>().FirstOrDefault();
                 return attr == null ? false : MatchRegexConstraint(route, "action", actionVariableValue);
             }
 
-            return controllerAttr == null ? false : nonActionAttribute == null && MatchRegexConstraint(route, "action", actionVariableValue);
+            return actionAttr == null ? false : nonActionAttribute == null && MatchRegexConstraint(route, "action", actionVariableValue);
         }
 
         /// <remark>

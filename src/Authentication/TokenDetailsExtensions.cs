@@ -9,13 +9,13 @@ namespace IXVEVO.Selbelia.Web.Authentication
     {
         public static TokenDetailsVO ToSELBELIATokenVO(this TokenDetails selbeliaToken)
         {
-            var selbeliaToenVO = new TokenDetailsVO
+            var selbeliaTokenVO = new TokenDetailsVO
             {
                 Token = selbeliaToken.Token,
                 TokenType = selbeliaToken.TokenType,
                 TokenUsageType = selbeliaToken.TokenUsageType
             };
-            return selbeliaToenVO;
+            return selbeliaTokenVO;
         }
 
         public static TokenDetails ToWebSELBELIAToken(this TokenDetailsVO selbeliaTokenVO)

@@ -250,7 +250,7 @@ namespace IXVEVO.Selbelia.Web.Common
         {
             bool success = false;
             memberSetting = defaultValue;
-            string URL = string.Empty;
+            string rejectionReason = string.Empty;
             string configSetting = WebConfigurationManager.AppSettings[settingName];
             if (configSetting != null)
             {
@@ -261,12 +261,12 @@ namespace IXVEVO.Selbelia.Web.Common
                     success = Uri.UriSchemeHttps.Equals(new UriBuilder(configSetting).Scheme);
                     if (!success)
                     {
-                        URL = "Is not a valid HTTPS URL";
+                        rejectionReason = "Is not a valid HTTPS URL";
                     }
                 }
                 catch (UriFormatException)
                 {
-                    URL = "Is not a valid URL";
+                    rejectionReason = "Is not a valid URL";
                 }
                 catch (WebException webException)
                 {
@@ -274,18 +274,18 @@ namespace IXVEVO.Selbelia.Web.Common
                     switch (webException.Status)
                     {
                         case WebExceptionStatus.TrustFailure:
-                            URL = "URL does not comply to IXVEVO security standards. - Certificate Not Trusted";
+                            rejectionReason = "URL does not comply to IXVEVO security standards. - Certificate Not Trusted";
                             break;
 
                         case WebExceptionStatus.Timeout:
-                            URL = "Could not connect to the URL site.The connection timed out.";
+                            rejectionReason = "Could not connect to the URL site.The connection timed out.";
                             break;
                     }
                 }
                 catch (Exception e)
                 {
                     success = false;
-                    URL = e.Message;
+                    rejectionReason = e.Message;
                 }
 
                 // The event log entry is written only when the key was present but rejected.
@@ -296,7 +296,7 @@ namespace IXVEVO.Selbelia.Web.Common
                 else
                 {
                     // Only log to event log if not success and the URL was specifed
-                    string eventLogMessage = "Locksmith App.Config setting for " + settingName + " : " + configSetting + " - " + URL;
+                    string eventLogMessage = "Locksmith App.Config setting for " + settingName + " : " + configSetting + " - " + rejectionReason;
                     EventLog.WriteEntry(DataConstants.ProductName, eventLogMessage, EventLogEntryType.Warning);
                 }
             }

@@ -38,13 +38,13 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
 
             var result = new List<AddressDetails>();
             AddressDetails d;
-            foreach (var deviceCred in resolvedAddressesDetails)
+            foreach (var resolvedAddress in resolvedAddressesDetails)
             {
                 d = new AddressDetails();
-                d.IPAddress = deviceCred.IPAddress;
-                d.HostName = deviceCred.HostName;
-                d.Status = deviceCred.Status;
-                d.ErrorMessage = deviceCred.ErrorMessage;
+                d.IPAddress = resolvedAddress.IPAddress;
+                d.HostName = resolvedAddress.HostName;
+                d.Status = resolvedAddress.Status;
+                d.ErrorMessage = resolvedAddress.ErrorMessage;
                 
                 result.Add(d);
 

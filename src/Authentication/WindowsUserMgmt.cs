@@ -8,8 +8,8 @@ namespace IXVEVO.Selbelia.Web.Authentication
     {
         public bool ValidateUser(string userName, string password, IAuthenticationSettings authenticationSettings, out WindowsIdentity winIdentity)
         {
-            WindowsIdentity win = null;
-            string userDomain = userName;
+            winIdentity = null;
+            string logonUserName = userName;
             string machineDomain = Environment.MachineName;
 
             if (userName.Contains("\\"))
@@ -22,7 +22,7 @@ namespace IXVEVO.Selbelia.Web.Authentication
                         parameters[0] = Environment.MachineName;
                     }
                     machineDomain = parameters[0];
-                    userDomain = parameters[1];
+                    logonUserName = parameters[1];
 
                 }
             }
@@ -33,23 +33,21 @@ namespace IXVEVO.Selbelia.Web.Authentication
             {
 
                 IntPtr ptr = IntPtr.Zero;
-                bRet = WinAPIs.LogonUser(userDomain, machineDomain, password, 3, 0, out ptr);
+                bRet = WinAPIs.LogonUser(logonUserName, machineDomain, password, 3, 0, out ptr);
                 if (bRet)
                 {
-                    win = new WindowsIdentity(ptr);
-                    winIdentity = win;
+                    winIdentity = new WindowsIdentity(ptr);
                     WinAPIs.CloseHandle(ptr);
                     ptr = IntPtr.Zero;
                     return bRet;
                 }
                 
-                WebLogger.Debug(String.Format("WindowsUserMgmt - Method = ValidateUser. Credential provided : Username = {0} Domain = {1} is Valid = {2}.", userDomain, machineDomain, bRet));
+                WebLogger.Debug(String.Format("WindowsUserMgmt - Method = ValidateUser. Credential provided : Username = {0} Domain = {1} is Valid = {2}.", logonUserName, machineDomain, bRet));
             }
             catch (Exception ex)
             {
                 WebLogger.Error(String.Format("Exception in WindowsUserMgmt Impersonation  :  User={1}, Exception={2}", "ValidateUser", userName, ex.Message), ex);
             }
-            winIdentity = win;
             return bRet;
         }
     }

@@ -77,8 +77,7 @@ namespace IXVEVO.Selbelia.Web.Common
                     // transition to Error Database Not Successful
                     if (firstTime)
                     {
-                        string error = string.Format(DatabaseConnectiveError);
-                        EventLog.WriteEntry(DataConstants.ProductName, error, EventLogEntryType.Error);
+                        EventLog.WriteEntry(DataConstants.ProductName, DatabaseConnectiveError, EventLogEntryType.Error);
                     }
                 }
             }

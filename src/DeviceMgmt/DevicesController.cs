@@ -94,11 +94,9 @@ namespace IXVEVO.Selbelia.Web.DeviceMgmt
         [PublicApi]
         public Credential GetCredential(Guid id)
         {
-            Credential credential;
             // The result is used without a null check, so an unknown id fails in the conversion.
             CredentialsSetRequestVO credentialRequest = this.deviceManager.GetDeviceCredential(id);
-            credential = credentialRequest.ToWebCredential();
-            return credential;
+            return credentialRequest.ToWebCredential();
         }
 
         /// <summary>

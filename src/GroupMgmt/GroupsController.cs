@@ -136,9 +136,7 @@ namespace IXVEVO.Selbelia.Web.GroupMgmt
         public GroupFilterMetadata GetGroupFilterMetadata()
         {
             var groupFilterMetadataBL = groupManager.GetGroupFilterMetaData();
-            var groupFilterMetadataWeb = groupFilterMetadataBL.ToWebGroupFilterMetadata();
-
-            return groupFilterMetadataWeb;
+            return groupFilterMetadataBL.ToWebGroupFilterMetadata();
         }
     }
 

@@ -53,14 +53,14 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             // Each named property is fetched and sorted by runtime type. A name that does not
             // exist gives a null PropertyInfo and throws when read.
             IEnumerable<PropertyInfo> props = PropertyNames.Select(validationContext.ObjectType.GetProperty);
-            IEnumerable<ReportType> ReportType = props.Select(p => p.GetValue(validationContext.ObjectInstance, null)).OfType<ReportType>();
+            IEnumerable<ReportType> reportTypes = props.Select(p => p.GetValue(validationContext.ObjectInstance, null)).OfType<ReportType>();
             // A null ToDate is dropped by OfType, so the list can be empty. The null check that
             // follows never fires, because Select never returns null.
             IEnumerable<DateTime> toDate = props.Select(p => p.GetValue(validationContext.ObjectInstance, null)).OfType<DateTime>();
 
             // For other report types, and when ReportType is null, the dates are not checked at
             // all.
-            if (ReportType.Any() && ReportType.ToList()[0] == global::Common.ReportType.RemediatedReport)
+            if (reportTypes.Any() && reportTypes.ToList()[0] == global::Common.ReportType.RemediatedReport)
             {
 
                 if (value == null)

@@ -690,10 +690,10 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
         /// processors and 10 chunks give 2, which SetMinThreads then ignores because it is below
         /// the processor count. 1000 chunks give 200, capped to 160.
         /// </summary>
-        private bool CalculateAndSetMinThreadCount(int addressListCount)
+        private bool CalculateAndSetMinThreadCount(int chunkCount)
         {
-            //This will throttle the number of threads based on a addressList count.
-            int minThreadCountToSet = addressListCount / 5;
+            //This will throttle the number of threads based on the chunk count.
+            int minThreadCountToSet = chunkCount / 5;
             int maxLimit = Environment.ProcessorCount * minThreadCountMultiplier; //maximum number of threads TPL will allow
             if (minThreadCountToSet > maxLimit)
             {

@@ -652,9 +652,9 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                     Cell cell = row.Cells[0];
                     cell.Format.Alignment = ParagraphAlignment.Center;
                     cell.VerticalAlignment = VerticalAlignment.Center;
-                    string stage = assessmentStatusColCellRender(device.AssessmentStatus);
+                    string statusImage = assessmentStatusColCellRender(device.AssessmentStatus);
 
-                    Image img = cell.AddParagraph().AddImage(stage);
+                    Image img = cell.AddParagraph().AddImage(statusImage);
                     img.Width = "0.4cm";
                     img.Height = "0.4cm";
 
@@ -871,7 +871,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
 
             // The display text key is derived from the enum name in the same way, so every
             // UIDeviceStatusExtended value needs a resource entry.
-            string key = dictResourceStrings[uiDeviceStatusExtended.ToString().ToLower() + "connectivitydisplaytext"];
+            string statusText = dictResourceStrings[uiDeviceStatusExtended.ToString().ToLower() + "connectivitydisplaytext"];
 
             Row row = table.AddRow();
             Cell cell = row.Cells[0];
@@ -896,7 +896,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             img.Height = "0.4cm";
 
             cell = row.Cells[1];
-            cell.AddParagraph(key);
+            cell.AddParagraph(statusText);
 
             return table;
 
@@ -904,7 +904,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
 
         private string GetConnectivityStatus(ConnectivityStatus connectivityStatus)
         {
-            string key = string.Empty;
+            string displayText = string.Empty;
             // Matching is done on the uppercased enum member names. Renaming a ConnectivityStatus
             // member silently moves it into the default branch.
             switch (connectivityStatus.ToString().ToUpper())
@@ -913,16 +913,16 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                 case "NOINFORMATION":
                 case "NOTREACHABLE":
                 case "NONE":
-                    key = (dictResourceStrings["NoneRemediationDisplayText".ToLower()]);
+                    displayText = (dictResourceStrings["NoneRemediationDisplayText".ToLower()]);
                     break;
                 case "SUCCESS":
-                    key = (dictResourceStrings["stringSuccessTitle".ToLower()]);
+                    displayText = (dictResourceStrings["stringSuccessTitle".ToLower()]);
                     break;
                 default:
-                    key = (dictResourceStrings["stringUnknownError".ToLower()]);
+                    displayText = (dictResourceStrings["stringUnknownError".ToLower()]);
                     break;
             }
-            return key;
+            return displayText;
         }
 
         private String GetCredentialsColCellRender(bool hasCredentials, LSCredentialStatus credentialsStatus)

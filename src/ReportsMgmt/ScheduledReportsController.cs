@@ -99,9 +99,9 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             if (scheduledReportsIds.Count > 0)
             {
                 ValidateDeleteRequestForGuestUser(scheduledReportsIds);
-                using ( var m_remotingClient = new LocksmithServiceClient() )
+                using ( var proxy = new LocksmithServiceClient() )
                 {
-                    m_remotingClient.DeleteJobs( scheduledReportsIds );
+                    proxy.DeleteJobs( scheduledReportsIds );
                 }
             }
         }

@@ -1,4 +1,4 @@
-using LocksmithBusinessLogError=  LocksmithBusinessLogic.SystemMgmt;
+using BL = LocksmithBusinessLogic.SystemMgmt;
 using Microsoft.Practices.Unity.Utility;
 namespace IXVEVO.Selbelia.Web.SystemMgmt
 {
@@ -7,7 +7,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
        /// <summary>
        /// AppSettingsBL to AppSettings
        /// </summary>
-       public static AppSettings ToWebAppSettings(this LocksmithBusinessLogError.AppSettings appSettingsBLObject)
+       public static AppSettings ToWebAppSettings(this BL.AppSettings appSettingsBLObject)
        {
            return new AppSettings
            {
@@ -20,9 +20,9 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
        /// <summary>
        /// AppSettings to AppSettingsBL 
        /// </summary>
-       public static LocksmithBusinessLogError.AppSettings ToBLAppSettings(this AppSettings appSettings)
+       public static BL.AppSettings ToBLAppSettings(this AppSettings appSettings)
        {
-           return new LocksmithBusinessLogError.AppSettings() { EnableRemediation = appSettings.EnableRemediation,ResolveIpToHostName=appSettings.ResolveIpToHostName };
+           return new BL.AppSettings() { EnableRemediation = appSettings.EnableRemediation,ResolveIpToHostName=appSettings.ResolveIpToHostName };
        }
     }
 }

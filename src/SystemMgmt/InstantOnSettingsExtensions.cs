@@ -1,11 +1,11 @@
-using LocksmithBusinessLogError = LocksmithBusinessLogic.SystemMgmt;
+using BL = LocksmithBusinessLogic.SystemMgmt;
 using Microsoft.Practices.Unity.Utility;
 using Common;
 namespace IXVEVO.Selbelia.Web.SystemMgmt
 {
     public static class InstantOnSettingsExtensions
     {
-        public static InstantOnSettings ToWebInstantOnSettings(this LocksmithBusinessLogError.InstantOnSettings instantOnSettingsBLObject)
+        public static InstantOnSettings ToWebInstantOnSettings(this BL.InstantOnSettings instantOnSettingsBLObject)
         {
             return new InstantOnSettings
             {
@@ -20,9 +20,9 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
             };
         }
 
-        public static LocksmithBusinessLogError.InstantOnSettings ToBLInstantOnSettings(this InstantOnSettings webInstantOnsettings)
+        public static BL.InstantOnSettings ToBLInstantOnSettings(this InstantOnSettings webInstantOnsettings)
         {
-            return new LocksmithBusinessLogError.InstantOnSettings()
+            return new BL.InstantOnSettings()
             {
                 AuthenticationMode = webInstantOnsettings.AuthenticationMode,
                 CertificateThumbprint = webInstantOnsettings.CertificateThumbprint,

@@ -1,5 +1,5 @@
 using Microsoft.Practices.Unity.Utility;
-using LocksmithBusinessLogError = LocksmithBusinessLogic.SystemMgmt;
+using BL = LocksmithBusinessLogic.SystemMgmt;
 
 namespace IXVEVO.Selbelia.Web.SystemMgmt
 {
@@ -8,7 +8,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
         /// <summary>
         /// Converts BL ProductInfo object to Webmodel ProductInfo.
         /// </summary>
-        public static ProductInfo ToWebProductInfo(this LocksmithBusinessLogError.ProductInfo blProductInfo)
+        public static ProductInfo ToWebProductInfo(this BL.ProductInfo blProductInfo)
         {
             Guard.ArgumentNotNull(blProductInfo, "blProductInfo");
 

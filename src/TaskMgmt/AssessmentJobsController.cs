@@ -47,8 +47,8 @@ namespace IXVEVO.Selbelia.Web.TaskMgmt
         public AssessmentJob Get(Guid id)
         {
             // Asks for an assessment job with this id; a null result becomes a null response.
-            var business = this.taskManager.Get(id, TaskJob.oPEN_ASSESSMENT_JOB);
-            return business.ToAssessmentJob();
+            var scheduledTaskVo = this.taskManager.Get(id, TaskJob.oPEN_ASSESSMENT_JOB);
+            return scheduledTaskVo.ToAssessmentJob();
         }
 
         /// <summary>

@@ -17,13 +17,13 @@ namespace IXVEVO.Selbelia.Web.UserMgmt
         /// <summary>
         /// Initializes a new instance of the <see cref="UserPreferencesController"/> class. 
         /// </summary>
-        /// <param name="userPref">
+        /// <param name="user">
         /// The IUser implementation instance.
         /// </param>
-        public UserPreferencesController(IUser userPref)
+        public UserPreferencesController(IUser user)
         {
             // Supplied through the constructor by the dependency resolver.
-            this.user = userPref;
+            this.user = user;
         }
 
         /// <summary>

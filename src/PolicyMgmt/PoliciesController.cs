@@ -74,8 +74,7 @@ namespace IXVEVO.Selbelia.Web.PolicyMgmt
             // Every returned policy goes through ToWebPolicy, so a null PolicyMetaDataVO in any
             // item fails the whole list.
             IList<BusinessObjects.PolicyVO> policyVOs = policyManager.GetPolicies();
-            List<Policy> policies = policyVOs.Select(policy => policy.ToWebPolicy()).ToList();
-            return policies;
+            return policyVOs.Select(policy => policy.ToWebPolicy()).ToList();
         }
 
         /// <summary>
@@ -95,8 +94,7 @@ namespace IXVEVO.Selbelia.Web.PolicyMgmt
             if (policy == null)
                 return null;
 
-            var result = policy.ToWebPolicyDetails();
-            return result;
+            return policy.ToWebPolicyDetails();
         }
 
         /// <summary>

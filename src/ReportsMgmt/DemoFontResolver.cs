@@ -143,8 +143,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
             // The backslash separators assume a Windows file system.
             var path = HostingEnvironment.ApplicationPhysicalPath + @"client\assets\fonts\hpfonts\";
             // A missing file throws here instead of returning null.
-            var data = File.ReadAllBytes(path + name);
-            return data;
+            return File.ReadAllBytes(path + name);
         }
 
         #endregion

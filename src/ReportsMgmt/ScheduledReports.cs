@@ -130,7 +130,7 @@ namespace IXVEVO.Selbelia.Web.ReportsMgmt
                     // 11:51 passes and a start of 11:49 fails.
                     DateTime pastDateTime = DateTime.Now.Subtract(timeAdjustment);
 
-                    int compareResult = DateTime.Compare(Convert.ToDateTime(startTime), pastDateTime);
+                    int compareResult = DateTime.Compare(startTime, pastDateTime);
 
                     if(compareResult<0)
                     {

@@ -49,7 +49,7 @@ namespace IXVEVO.Selbelia.Web.SystemMgmt
                                      Subject = smtpSettings.Subject
                                  };
             if (smtpSettings.Port.HasValue)
-                blSmtpSettings.Port = System.Convert.ToInt32(smtpSettings.Port);
+                blSmtpSettings.Port = smtpSettings.Port.Value;
 
             return blSmtpSettings;
         }

@@ -5,6 +5,7 @@ namespace IXVEVO.Selbelia.Web.Tests
     using System.Net;
     using System.Net.Http;
     using System.Xml.Linq;
+    using LocksmithBusinessLogic;
 
     using Newtonsoft.Json.Linq;
 
@@ -17,7 +18,7 @@ namespace IXVEVO.Selbelia.Web.Tests
     /// </summary>
     public class DevicesTests
     {
-        private const string AllDevicesGroup = "00000000-0000-0000-0000-00000000a11d";
+        private static readonly string AllDevicesGroup = Store.AllDevicesGroupId.ToString();
 
         // Self-signed RSA-1024 certificate, CN=Devices Test Root, valid to 2126.
         private const string TestCertificate = "MIICFjCCAX+gAwIBAgIUBos3COnxvd8w56WffT3pdQLjVKgwDQYJKoZIhvcNAQELBQAwHDEaMBgGA1UEAwwRRGV2aWNlcyBUZXN0IFJvb3QwIBcNMjYxMjEzMTM1NTUwWhgPMjEyNjExMTkxMzU1NTBaMBwxGjAYBgNVBAMMEURldmljZXMgVGVzdCBSb290MIGfMA0GCSqGSIb3DQEBAQUAA4GNADCBiQKBgQDTkvO0DPn6b9udt0c4Zp/ctXkQUlXC2trhRJpMzzpnZaY5KQbtedQauFH4simXOCjf+DD5dP4oBDz+9gNHUF9OfctYRHw2nfaWg9e2Ee1+R0O7Qkm3sW4m5hVNYz8SD+cTeNydQMDSlkgzeaaXrtmj7+ARakr1fzqOqyJutDQt5QIDAQABo1MwUTAdBgNVHQ4EFgQU5dLo58Wrarso2oyfXzPK3KrUzHAwHwYDVR0jBBgwFoAU5dLo58Wrarso2oyfXzPK3KrUzHAwDwYDVR0TAQH/BAUwAwEB/zANBgkqhkiG9w0BAQsFAAOBgQBIh8nsBDM7d+9VeqQkRPCAzaDXuS6FHWwfrAeBRszFVVoc1VVBPF3YI38SwB4wMio8lPCYAeCtjwocKzf1o6gwOrrAwS2DuWKQrPSfteLGwCLygGJ3aU7Ehlxh0xxuzcx6HZjA843YaT2KBwD+bUpJk9sVhde+DlBBuMFVAlFmEg==";
@@ -86,7 +87,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.All(mine, d => Assert.Equal(0, (int)d["AssessmentStatus"]));
             Assert.All(mine, d => Assert.Equal("New", (string)d["Tags"]["DeviceState"]));
 
-            // A range across 127/128 is valid (the validator counted in an int before).
+            // A range across 127/128 is valid.
             var cross = Send(HttpMethod.Post, "discoveryJobs", new { DiscoveryType = "StartEndIPRange", StartIPRange = "127.255.255.255", EndIPRange = "128.0.0.0", DiscoveryJobName = "cross" });
             Assert.Equal(HttpStatusCode.Created, cross.StatusCode);
         }
@@ -269,7 +270,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             var child = NewGroup(id);
             Assert.Equal((string)group["Name"], (string)child["ParentGroupName"]);
             var groups = (JArray)Send(HttpMethod.Get, "groups", token: TestApi.Token("Guest")).Json();
-            Assert.Equal("All Devices Group", (string)groups[0]["Name"]);
+            Assert.Equal(Store.AllDevicesGroupName, (string)groups[0]["Name"]);
             Assert.Contains(groups, g => (string)g["Id"] == id);
 
             var name = "Renamed " + Guid.NewGuid();

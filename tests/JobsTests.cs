@@ -14,6 +14,7 @@ namespace IXVEVO.Selbelia.Web.Tests
 
     using Xunit;
 
+    using JobRerunFailureReason = global::Common.JobRerunFailureReason;
     using Status = global::Common.Status;
 
     /// <summary>
@@ -124,9 +125,9 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(Later, (DateTime)Job(id)["NextRunDate"]);
 
             var again = TestApi.Send(HttpMethod.Post, "jobs/" + id + "/rerun", token: Admin).Json();
-            Assert.Equal(new[] { (int)Status.Failure, 2 }, new[] { (int)again["Status"], (int)again["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, (int)JobRerunFailureReason.AlreadyRunning }, new[] { (int)again["Status"], (int)again["Reason"] });
             var unknown = TestApi.Send(HttpMethod.Post, "jobs/" + Guid.NewGuid() + "/rerun", token: Admin).Json();
-            Assert.Equal(new[] { (int)Status.Failure, 1 }, new[] { (int)unknown["Status"], (int)unknown["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, (int)JobRerunFailureReason.NotFound }, new[] { (int)unknown["Status"], (int)unknown["Reason"] });
         }
 
         [Fact]

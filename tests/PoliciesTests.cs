@@ -7,6 +7,7 @@ namespace IXVEVO.Selbelia.Web.Tests
     using Newtonsoft.Json.Linq;
     using Xunit;
 
+    using PolicyImportFailureReason = global::Common.PolicyImportFailureReason;
     using Status = global::Common.Status;
 
     /// <summary>
@@ -31,7 +32,7 @@ namespace IXVEVO.Selbelia.Web.Tests
 
         private static string Other()
         {
-            return (string)TestApi.SignIn(TestApi.MakeUser("ts6_other", "MIVITEC")).Item2["access_token"];
+            return (string)TestApi.SignIn(TestApi.MakeUser("ts_other", "MIVITEC")).Item2["access_token"];
         }
 
         [Fact]
@@ -136,11 +137,11 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal("PolicySetHPDemo", (string)imported["PolicyType"]);
 
             result = import(null, "pass-phrase-1", exported);
-            Assert.Equal(new[] { (int)Status.Failure, 2 }, new[] { (int)result["Status"], (int)result["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, (int)PolicyImportFailureReason.DuplicateName }, new[] { (int)result["Status"], (int)result["Reason"] });
             result = import(Unique("Wrong"), "wrong-phrase", exported);
-            Assert.Equal(new[] { (int)Status.Failure, 1 }, new[] { (int)result["Status"], (int)result["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, (int)PolicyImportFailureReason.InvalidFile }, new[] { (int)result["Status"], (int)result["Reason"] });
             result = import(Unique("Broken"), "pass-phrase-1", exported.Substring(0, exported.Length / 2));
-            Assert.Equal(new[] { (int)Status.Failure, 1 }, new[] { (int)result["Status"], (int)result["Reason"] });
+            Assert.Equal(new[] { (int)Status.Failure, (int)PolicyImportFailureReason.InvalidFile }, new[] { (int)result["Status"], (int)result["Reason"] });
         }
 
         [Fact]

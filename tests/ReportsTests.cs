@@ -146,8 +146,7 @@ namespace IXVEVO.Selbelia.Web.Tests
         }
 
         /// <summary>
-        /// Rendered in process with the host's paths (PostHosted); the table was looked at against the
-        /// server. Needs the Locksmith service's GetGroups and GetPreferences.
+        /// Rendered in process with the host's paths (PostHosted). Needs the Locksmith service's GetGroups and GetPreferences.
         /// </summary>
         [Fact]
         public void SummaryPdfIsAnAttachmentNamedForTheReportType()

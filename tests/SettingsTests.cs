@@ -33,11 +33,11 @@ namespace IXVEVO.Selbelia.Web.Tests
         {
             var admin = TestApi.Token("Administrator");
             var id = (string)TestApi.Send(HttpMethod.Get, "instantOnSettings", token: admin).Json()[0]["Id"];
-            var settings = new { EnableInstantOn = true, AuthenticationMode = "DeviceSerial", UseDeviceSerialNumberList = true, DeviceSerialNumbers = new[] { "SN-5-1" } };
+            var settings = new { EnableInstantOn = true, AuthenticationMode = "DeviceSerial", UseDeviceSerialNumberList = true, DeviceSerialNumbers = new[] { "SN-1" } };
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "instantOnSettings/" + id, settings, admin).StatusCode);
             var stored = TestApi.Send(HttpMethod.Get, "instantOnSettings", token: admin).Json()[0];
             Assert.Equal(id, (string)stored["Id"]);
-            Assert.Equal("SN-5-1", (string)stored["DeviceSerialNumbers"][0]);
+            Assert.Equal("SN-1", (string)stored["DeviceSerialNumbers"][0]);
 
             Assert.Equal(HttpStatusCode.NotFound, TestApi.Send(HttpMethod.Put, "instantOnSettings/" + Guid.NewGuid(), settings, admin).StatusCode);
             Assert.Equal(HttpStatusCode.BadRequest, TestApi.Send(HttpMethod.Put, "instantOnSettings/" + id, new { EnableInstantOn = true, AuthenticationMode = "Certificate" }, admin).StatusCode);
@@ -50,9 +50,9 @@ namespace IXVEVO.Selbelia.Web.Tests
             var admin = TestApi.Token("Administrator");
             var current = TestApi.Send(HttpMethod.Get, "smtpSettings", token: admin).Json()[0];
             var id = (string)current["Id"];
-            current["Subject"] = "Round trip 5";
+            current["Subject"] = "Round trip";
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "smtpSettings/" + id, current.ToString(), admin).StatusCode);
-            Assert.Equal("Round trip 5", (string)TestApi.Send(HttpMethod.Get, "smtpSettings", token: admin).Json()[0]["Subject"]);
+            Assert.Equal("Round trip", (string)TestApi.Send(HttpMethod.Get, "smtpSettings", token: admin).Json()[0]["Subject"]);
             var guest = TestApi.Token("Guest");
             Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Get, "smtpSettings", token: guest).StatusCode);
             Assert.Equal(HttpStatusCode.Forbidden, TestApi.Send(HttpMethod.Put, "smtpSettings/" + id, current.ToString(), guest).StatusCode);
@@ -75,7 +75,7 @@ namespace IXVEVO.Selbelia.Web.Tests
             var sink = new TcpListener(IPAddress.Loopback, 0);
             sink.Start();
             var received = Task.Run(() => Receive(sink));
-            var settings = new { Server = "127.0.0.1", Port = ((IPEndPoint)sink.LocalEndpoint).Port, EnableSsl = false, UseDefaultCredentials = false, Username = "", Password = "", Domain = "", FromAddress = "jasm@example.com", Recipients = new[] { "admin5@example.com" }, Subject = "Verify 5" };
+            var settings = new { Server = "127.0.0.1", Port = ((IPEndPoint)sink.LocalEndpoint).Port, EnableSsl = false, UseDefaultCredentials = false, Username = "", Password = "", Domain = "", FromAddress = "jasm@example.com", Recipients = new[] { "admin@example.com" }, Subject = "Verify" };
             var id = (string)TestApi.Send(HttpMethod.Get, "smtpSettings", token: admin).Json()[0]["Id"];
             Assert.Equal(HttpStatusCode.NoContent, TestApi.Send(HttpMethod.Put, "smtpSettings/" + id, settings, admin).StatusCode);
 
@@ -83,8 +83,8 @@ namespace IXVEVO.Selbelia.Web.Tests
             Assert.Equal(HttpStatusCode.Created, verified.StatusCode);
             Assert.Equal(0, (int)verified.Json()["Status"]);
             Assert.True(received.Wait(10000));
-            Assert.Contains("RCPT TO:<admin5@example.com>", received.Result);
-            Assert.Contains("Subject: Verify 5", received.Result);
+            Assert.Contains("RCPT TO:<admin@example.com>", received.Result);
+            Assert.Contains("Subject: Verify", received.Result);
             sink.Stop();
 
             var failed = TestApi.Send(HttpMethod.Post, "smtpSettings/verify", settings, admin);
@@ -105,15 +105,15 @@ namespace IXVEVO.Selbelia.Web.Tests
                 var reader = new StreamReader(stream, Encoding.ASCII);
                 var writer = new StreamWriter(stream, Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
                 var log = new StringBuilder();
-                bool data = false;
+                bool inData = false;
                 writer.WriteLine("220 sink");
                 for (string line; (line = reader.ReadLine()) != null;)
                 {
                     log.AppendLine(line);
-                    if (data)
+                    if (inData)
                     {
-                        data = line != ".";
-                        if (!data)
+                        inData = line != ".";
+                        if (!inData)
                         {
                             writer.WriteLine("250 queued");
                         }
@@ -125,8 +125,8 @@ namespace IXVEVO.Selbelia.Web.Tests
                     }
                     else
                     {
-                        data = line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase);
-                        writer.WriteLine(data ? "354 go on" : "250 ok");
+                        inData = line.StartsWith("DATA", StringComparison.OrdinalIgnoreCase);
+                        writer.WriteLine(inData ? "354 go on" : "250 ok");
                     }
                 }
 
